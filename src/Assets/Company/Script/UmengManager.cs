@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class UmengManager : MonoBehaviour {
+	bool isPause = true;
+		
+	void Awake(){
+		DontDestroyOnLoad(gameObject.transform.gameObject);
+		
+		Umeng.Analytics.onResume(Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
+		
+	}
+	void OnApplicationPause(){
+		if(isPause){
+			Umeng.Analytics.onPause();
+			
+		}
+		else{
+			Umeng.Analytics.onResume(Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
+		}
+		isPause = !isPause;
+	}
+	void OnApplicationQuit(){
+		Umeng.Analytics.onKillProcess();
+	}
+}
