@@ -1,0 +1,5 @@
+public enum GAME {
+	BYSW = 19,
+	CCSS = 20,
+	JJJS = 21
+}

@@ -1,0 +1,6 @@
+public enum GameLevel {
+	perfect,
+	great,
+	good,
+	okay
+}

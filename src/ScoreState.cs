@@ -1,0 +1,5 @@
+public enum ScoreState {
+	getS,
+	getN,
+	getF
+}
