@@ -76,6 +76,12 @@ namespace UnityEngine {
 			Settle();
 		}
 
+		// What the host sends every live script, such as OnApplicationPause or OnApplicationQuit.
+		public static void Broadcast(string message, object value = null) {
+			foreach (MonoBehaviour b in world.ToArray().Where(g => g.transform.parent == null).SelectMany(Live)) Send(b, message, value);
+			Settle();
+		}
+
 		public static void Frame(float step) {
 			frameCount++;
 			Time.deltaTime = step * Time.timeScale;
