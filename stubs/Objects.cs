@@ -105,7 +105,10 @@ namespace UnityEngine {
 			List<MonoBehaviour> was = Engine.Live(this);
 			active = value;
 			if (!value) foreach (MonoBehaviour b in was) { Engine.Send(b, "OnDisable"); Engine.StopCoroutines(b, null); }
-			else Engine.Wake(this);
+			else {
+				foreach (MonoBehaviour b in Engine.Live(this)) if (!was.Contains(b)) Engine.Send(b, "OnEnable");
+				Engine.Wake(this);
+			}
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
