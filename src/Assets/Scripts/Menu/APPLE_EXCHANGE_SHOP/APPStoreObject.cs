@@ -48,6 +48,8 @@ public class APPStoreObject : MonoBehaviour
 	
 	private void BuyFromAppStore()
 	{
+		tips_AppstoreObject = Instantiate (Resources.Load ("Tips_AppStore")) as GameObject;
+		AppStore.Buy ("coin100", gameObject.name, "ShowCoin", "Fail");
 	}
 
 	private void ShowCoin(string state)
