@@ -332,10 +332,10 @@ public class HPBZWMainController : MonoBehaviour {
 				titleLevelControlelr.InitLevelAndScore("okay",currentScore);
 				break;
 			case 4:case 5:case 6:
-				titleLevelControlelr.InitLevelAndScore("great",currentScore);
+				titleLevelControlelr.InitLevelAndScore("good",currentScore);
 				break;
 			case 7:case 8:case 9:
-				titleLevelControlelr.InitLevelAndScore("good",currentScore);
+				titleLevelControlelr.InitLevelAndScore("great",currentScore);
 				break;
 			case 10:
 				titleLevelControlelr.InitLevelAndScore("perfect",currentScore);
