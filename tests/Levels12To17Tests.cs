@@ -152,4 +152,62 @@ public class Levels12To17Tests : GameTest {
 		AssertEnd(15, points, 0);
 		Assert.InRange(Main.currentScore, 200, 215);
 	}
+
+	static void Ekts() {
+		Scenes.Level().AddComponent<EKTSMainController>();
+		Scenes.Buttons(2).AddComponent<EKTSButtonController>();
+		Scenes.Text("ScoreText").gameObject.AddComponent<EKTSTextController>();
+		Scenes.Obj("Feather").AddComponent<Animation>();
+		GameObject cayman = Scenes.Obj("Cayman", 320, 500);
+		GameObject bird = Scenes.Obj("BirdSprite", 320, 600, cayman);
+		bird.AddComponent<Renderer>();
+		bird.AddComponent<Animation>();
+		Scenes.Obj("CaymanSprite1", 320, 500, cayman);
+		Scenes.Obj("RotatePosition", 250, 450);
+		GameObject strength = Scenes.Obj("Strength", 40, 400);
+		Scenes.Obj("StrengthPointer", 40, 100, strength);
+		tk2dSprite red = Scenes.Sprite("StrengthRed", 40, 400, strength);
+		red.size = new Vector3(40, 500, 0);
+		Scenes.Obj("RedEdge", 40, 400, red.gameObject).AddComponent<Renderer>();
+	}
+
+	[Fact]
+	public void Level16StopThePointerInTheRedZone() {
+		// Z while the rising pointer is in the lower half of the red zone: it is still inside when the game reads it.
+		string scores = "";
+		bool seen = false;
+		Play(16, Ekts, () => {
+			tk2dSprite red = GameObject.Find("Strength/StrengthRed").GetComponent<tk2dSprite>();
+			float below = red.transform.position.y - GameObject.Find("Strength/StrengthPointer").transform.position.y;
+			if (below > 0 && below <= red.GetBounds().size.y / 2) Engine.KeyDown(KeyCode.Z);
+			tk2dTextMesh score = GameObject.Find("ScoreText").GetComponent<tk2dTextMesh>();
+			if (score.renderer.enabled != seen && (seen = !seen)) scores += score.shownText + " ";
+		});
+		Assert.Equal("100 100 100 100 100 100 ", scores);
+		AssertEnd(16, "600", 6);
+		Play(16, Ekts, () => { });
+		Assert.Equal("WarnScene", Application.loadedLevelName);
+	}
+
+	static void Lsztwbp() {
+		Scenes.Level().AddComponent<LSZTWBPMainController>();
+		Scenes.Timer();
+		GameObject buttons = Scenes.Buttons(3);
+		foreach (string color in new[] { "Red", "Yellow", "Blue" })
+			Scenes.Sprite(color + "Sprite", 0, 0, GameObject.Find("ButtonManager/" + color + "Button"), "18_cellphone", "18_book");
+		buttons.AddComponent<LSZTWBPButtonController>();
+		Scenes.Obj("Teacher").AddComponent<Animation>();
+		for (int i = 0; i < 3; i++) Scenes.Sprite("TeacherSprite" + i, 120 + 200 * i, 600, null, "18_teacher0", "18_teacher1", "18_teacher2");
+	}
+
+	static bool[] StrictTeachers() {
+		return Array.ConvertAll(new[] { 0, 1, 2 }, i => SpriteName("TeacherSprite" + i) == "18_teacher1");
+	}
+
+	[Fact]
+	public void Level17PressTheStrictTeachers() {
+		AssertEnd(17, Play(17, Lsztwbp, () => PressKeys(StrictTeachers(), false)), 9);
+		Play(17, Lsztwbp, () => PressKeys(StrictTeachers(), true));
+		Assert.Equal("WarnScene", Application.loadedLevelName);
+	}
 }
