@@ -1,0 +1,134 @@
+// Levels 18 to 23 (BYDR, BYSW, CCSS, JJJS, YJSKJDW, BRTW): each scene laid out with just what its scripts look
+// up, played to its end as a user would (and to the warn where the level has one).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Scenes;
+
+public class Levels18To23Tests : GameTest {
+	static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
+
+	// What levels 18 to 23 share: the level's camera with its main controller, the three-button row with its controller.
+	static GameObject Lay<TMain, TButtons>() where TMain : Component where TButtons : Component {
+		Level().AddComponent<TMain>();
+		GameObject row = Buttons(3);
+		row.AddComponent<TButtons>();
+		return row;
+	}
+
+	static tk2dSpriteAnimator Animated(string name, float x, float y, GameObject parent = null) {
+		GameObject go = Sprite(name, x, y, parent).gameObject;
+		go.AddComponent<Animation>();
+		return go.AddComponent<tk2dSpriteAnimator>();
+	}
+
+	static void Bydr() {
+		Lay<BYDRMainController, BYDRButtonController>();
+		Timer();
+		GameObject racket = Obj("Racket");
+		for (int i = 0; i < 3; i++) {
+			Animated("FlyAnimatedSprite" + i, 120 + 200 * i, 500);
+			Animated("RacketSprite" + i, 120 + 200 * i, 300, racket);
+		}
+		GameObject bar = Sprite("BlackBar", 0, 200, null).gameObject;
+		Sprite("Hand", 0, 250, bar);
+		Sprite("Racket", 0, 300, bar);
+	}
+
+	static void Bysw() {
+		Level().AddComponent<BYSWMainController>();
+		Points();
+		Button("RedButton", Obj("tk2dUIManager")).gameObject.AddComponent<BYSWButtonController>();
+		Obj("DartBatcher", 320, 600, Obj("DialSprite", 320, 600)).AddComponent<tk2dStaticSpriteBatcher>();
+		Obj("HoleSprite", 320, 500);
+		Engine.Prefab("DartPrefab", Sprite("DartPrefab", 0, 0, null, "20_dart0", "20_dart1", "20_dart2", "20_dart3").gameObject);
+	}
+
+	static void Ccss() {
+		GameObject row = Lay<CCSSMainController, CCSSButtonController>();
+		Timer();
+		foreach (Transform button in row.transform) Sprite(button.name.Replace("Button", "Sprite"), 0, 0, button.gameObject);
+		GameObject door = Obj("Door"), humen = Obj("Humen");
+		Sprite("LeftDoorSprite", 220, 500, door);
+		Sprite("RightDoorSprite", 420, 500, door);
+		for (int i = 0; i < 3; i++) Sprite("HumenSprite" + i, 120 + 200 * i, 500, humen, "21_humen0", "21_humen1", "21_humen2");
+	}
+
+	static void Jjjs() {
+		Lay<JJJSMainController, JJJSButtonController>();
+		Timer();
+		for (int i = 0; i < 3; i++) {
+			Animated("KidSprite" + i, 120 + 200 * i, 500);
+			Text("OrderText" + i, null, 120 + 200 * i, 650);
+		}
+	}
+
+	static void Yjskjdw() {
+		GameObject row = Lay<YJSKJDWMainController, YJSKJDWButtonController>();
+		Timer();
+		foreach (Transform button in row.transform) Text("NumberText", button.gameObject);
+		GameObject plane = Obj("AirPlaneSprite", 1300, 700), shown = Sprite("ShowAirPlaneSprite", 320, 700, null).gameObject;
+		string[] names = { "23_window", "23_animal0", "23_animal1", "23_animal2" };
+		for (int i = 0; i < 5; i++) {
+			Sprite("AnimalSprite" + i, 1100 + 100 * i, 700, plane, names);
+			Sprite("ShowAnimalSprite" + i, 120 + 100 * i, 700, shown, names);
+		}
+		for (int i = 0; i < 3; i++) Sprite("AnimalButton" + i, 120 + 200 * i, 250, null);
+	}
+
+	static void Brtw() {
+		Lay<BRTWMainController, BRTWButtonController>();
+		Obj("Direction");
+		Text("ScoreText", null, 320, 650);
+		Sprite("CenterSprite", 320, 500, null).gameObject.AddComponent<Center>();
+		Animated("DanceSprite", 320, 300);
+		Engine.Prefab("DirectionPrefab", Sprite("DirectionPrefab", 0, 500, null, "24_leftDirection", "24_upDirection", "24_rightDirection").gameObject);
+	}
+
+	static void Open(int level, Action layout) {
+		string scene = Main.GetSceneName(level);
+		layouts[scene] = layout;
+		Load(scene);
+	}
+
+	static void Key(int index) {
+		Engine.KeyDown(keys[index]);
+		Engine.Frame(1f / 30);
+	}
+
+	static bool Live() { return GameObject.Find("ButtonManager/RedButton").GetComponent<SimpleButton>().buttonEnabled; }
+	static string Clip(string name) { return GameObject.Find(name).GetComponent<tk2dSpriteAnimator>().playingClip; }
+	static bool Moving(string name) { return GameObject.Find(name).GetComponent<iTween>() != null; }
+	static void Until(string scene) { RunUntil(() => Application.loadedLevelName == scene, 60); }
+
+	static void AssertScore(int level, float low, float high) {
+		Until("CalculateScoreScene");
+		Assert.Equal(level, Main.currentGameLevel);
+		Assert.InRange(Main.currentScore, low, high);
+	}
+
+	// The fly that landed shows "flyStop" while its racket is still up.
+	static int Landed() {
+		int fly = -1;
+		RunUntil(() => (fly = Array.FindIndex(new[] { 0, 1, 2 }, i => Clip("FlyAnimatedSprite" + i) == "flyStop" && Clip("Racket/RacketSprite" + i) == "up")) >= 0);
+		return fly;
+	}
+
+	[Fact]
+	public void BydrSlapsTwelveFliesAndWarnsOnAWrongOne() {
+		Open(18, Bydr);
+		for (int round = 0; round < 12; round++) {
+			int fly = Landed();
+			Key(fly);
+			Input.acceleration = new Vector3(0, -1 - Input.acceleration.y, 0);
+			Engine.Frame(1f / 30);
+			Assert.Equal("slap", Clip("Racket/RacketSprite" + fly));
+		}
+		AssertScore(18, 0.3f, 1f);
+
+		Open(18, Bydr);
+		Key((Landed() + 1) % 3);
+		Until("WarnScene");
+	}
+}
