@@ -131,4 +131,54 @@ public class Levels18To23Tests : GameTest {
 		Key((Landed() + 1) % 3);
 		Until("WarnScene");
 	}
+
+	// Throws a dart (key Z) each time the dial stops: in the windows an even turn count opens (the dial stops on a
+	// multiple of 72 degrees), or, if wild, in the short ones too; returns the darts thrown by the end or the warn.
+	static int Throw(bool wild) {
+		int darts = 0;
+		bool turning = false;
+		for (int frame = 0; Application.loadedLevelName != "CalculateScoreScene" && GameObject.Find("WarnPrefab(Clone)") == null; frame++) {
+			Assert.True(frame < 30 * 120);
+			GameObject dial = GameObject.Find("DialSprite");
+			if (turning && !Moving("DialSprite") && (wild || (int)Math.Round(dial.transform.eulerAngles.z) % 72 == 0)) {
+				Engine.KeyDown(KeyCode.Z);
+				darts++;
+			}
+			turning = Moving("DialSprite");
+			Engine.Frame(1f / 30);
+		}
+		return darts;
+	}
+
+	[Fact]
+	public void ByswScoresADartInEachOpenWindowAndEndsOnAThrowInAShortOne() {
+		Open(19, Bysw);
+		Assert.Equal(12, Throw(false));
+		AssertScore(19, 12, 12);
+
+		Open(19, Bysw);
+		int darts = Throw(true);
+		AssertScore(19, darts - 1, darts - 1);
+	}
+
+	// Remembers the people while the doors are open, then presses their colours in order (the first one wrong if told).
+	static void Doors(bool wrong) {
+		int[] people = new int[3];
+		RunUntil(() => GameObject.Find("Door/LeftDoorSprite").transform.position.x < 50);
+		for (int i = 0; i < 3; i++) people[i] = SpriteName("Humen/HumenSprite" + i)[8] - '0';
+		if (wrong) people[0] = (people[0] + 1) % 3;
+		RunUntil(Live);
+		foreach (int colour in people) Key(colour);
+	}
+
+	[Fact]
+	public void CcssPressesThePeopleBehindTheDoorsInOrderAndWarnsOnAWrongOne() {
+		Open(20, Ccss);
+		for (int round = 0; round < 9; round++) Doors(false);
+		AssertScore(20, 0.5f, 1.5f);
+
+		Open(20, Ccss);
+		Doors(true);
+		Until("WarnScene");
+	}
 }
