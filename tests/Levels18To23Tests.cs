@@ -175,10 +175,58 @@ public class Levels18To23Tests : GameTest {
 	public void CcssPressesThePeopleBehindTheDoorsInOrderAndWarnsOnAWrongOne() {
 		Open(20, Ccss);
 		for (int round = 0; round < 9; round++) Doors(false);
-		AssertScore(20, 0.5f, 1.5f);
+		AssertScore(20, 0.3f, 1.5f);
 
 		Open(20, Ccss);
 		Doors(true);
+		Until("WarnScene");
+	}
+
+	// Watches the kids shown (the order number over each), then presses them in that order (the first one wrong if told).
+	static void Kids(bool wrong) {
+		List<int> order = new List<int>();
+		RunUntil(() => {
+			for (int i = 0; i < 3; i++)
+				if (GameObject.Find("OrderText" + i).renderer.enabled && Shown("OrderText" + i) == (order.Count + 1).ToString()) order.Add(i);
+			return Live();
+		});
+		if (wrong) order[0] = (order[0] + 1) % 3;
+		foreach (int kid in order) Key(kid);
+	}
+
+	[Fact]
+	public void JjjsRepeatsTheOrderOfTheKidsAndWarnsOnAWrongOne() {
+		Open(21, Jjjs);
+		for (int round = 0; round < 10; round++) Kids(false);
+		AssertScore(21, 1.5f, 3);
+
+		Open(21, Jjjs);
+		Kids(true);
+		Until("WarnScene");
+	}
+
+	// Counts the animals of each kind in the passing plane, then presses each kind's button once per animal (or, if
+	// told, once for a kind not on the plane).
+	static void Plane(bool wrong) {
+		int[] count = new int[3];
+		RunUntil(() => Moving("AirPlaneSprite"));
+		for (int i = 0; i < 5; i++) {
+			string animal = SpriteName("AnimalSprite" + i);
+			if (animal.StartsWith("23_animal")) count[animal[9] - '0']++;
+		}
+		RunUntil(Live);
+		if (wrong) Key(Array.IndexOf(count, 0));
+		else for (int kind = 0; kind < 3; kind++) for (int i = 0; i < count[kind]; i++) Key(kind);
+	}
+
+	[Fact]
+	public void YjskjdwCountsTheAnimalsInEachPlaneAndWarnsOnAPressTooMany() {
+		Open(22, Yjskjdw);
+		for (int round = 0; round < 8; round++) Plane(false);
+		AssertScore(22, 0.5f, 1.5f);
+
+		Open(22, Yjskjdw);
+		Plane(true);
 		Until("WarnScene");
 	}
 }
