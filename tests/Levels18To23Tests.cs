@@ -110,9 +110,10 @@ public class Levels18To23Tests : GameTest {
 
 	// The fly that landed shows "flyStop" while its racket is still up.
 	static int Landed() {
-		int fly = -1;
-		RunUntil(() => (fly = Array.FindIndex(new[] { 0, 1, 2 }, i => Clip("FlyAnimatedSprite" + i) == "flyStop" && Clip("Racket/RacketSprite" + i) == "up")) >= 0);
-		return fly;
+		for (int frame = 0; frame < 30 * 5; frame++, Engine.Frame(1f / 30))
+			for (int i = 0; i < 3; i++)
+				if (Clip("FlyAnimatedSprite" + i) == "flyStop" && Clip("Racket/RacketSprite" + i) == "up") return i;
+		throw new Exception("no fly landed");
 	}
 
 	[Fact]
@@ -228,5 +229,33 @@ public class Levels18To23Tests : GameTest {
 		Open(22, Yjskjdw);
 		Plane(true);
 		Until("WarnScene");
+	}
+
+	// Presses the direction of each arrow as it reaches the centre, the very first one wrong; adds up the scores shown.
+	[Fact]
+	public void BrtwScoresEachArrowByHowCloseToTheCentreItIsPressed() {
+		Open(23, Brtw);
+		string[] directions = { "24_leftDirection", "24_upDirection", "24_rightDirection" };
+		float centre = GameObject.Find("CenterSprite").transform.position.x;
+		List<Transform> pressed = new List<Transform>();
+		int shown = 0;
+		for (int frame = 0; Application.loadedLevelName != "CalculateScoreScene"; frame++) {
+			Assert.True(frame < 30 * 120);
+			foreach (Transform arrow in GameObject.Find("Direction").transform) {
+				if (pressed.Contains(arrow)) continue;
+				if (arrow.position.x >= centre - 5) {
+					int direction = Array.IndexOf(directions, arrow.GetComponent<tk2dSprite>().spriteName);
+					Key(pressed.Count == 0 ? (direction + 1) % 3 : direction);
+					if (pressed.Count == 0) Assert.Equal(Color.red, arrow.GetComponent<tk2dSprite>().color);
+					else shown += int.Parse(Shown("ScoreText"));
+					pressed.Add(arrow);
+				}
+				break;
+			}
+			Engine.Frame(1f / 30);
+		}
+		Assert.Equal(87, pressed.Count);
+		AssertScore(23, shown, shown);
+		Assert.InRange(shown, 9 * 86, 10 * 86);
 	}
 }
