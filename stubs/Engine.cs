@@ -89,7 +89,7 @@ namespace UnityEngine {
 			keys = keysNext; keysNext = new HashSet<KeyCode>();
 			mouse = mouseNext; mouseNext = false;
 			touches = touchesNext; touchesNext = new List<Touch>();
-			List<MonoBehaviour> live = world.ToArray().SelectMany(Live).ToList();
+			List<MonoBehaviour> live = world.ToArray().Where(g => g.transform.parent == null).SelectMany(Live).ToList();
 			foreach (MonoBehaviour b in live)
 				if (!b.started && Runs(b)) { b.started = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in live)
