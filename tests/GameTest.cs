@@ -11,11 +11,16 @@ using Xunit;
 public abstract class GameTest {
 	protected GameTest() {
 		Scenes.Start(Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N")));
+		Restart();
+		UnityEngine.Random.source = new System.Random(1);
+	}
+
+	// As the next run of the game: the singletons are made anew and read what was saved.
+	protected static void Restart() {
 		foreach (Type type in typeof(MainController).Assembly.GetTypes()) {
 			FieldInfo instance = type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
 			if (instance != null && !type.ContainsGenericParameters) instance.SetValue(null, null);
 		}
-		UnityEngine.Random.source = new System.Random(1);
 	}
 
 	protected static MainController Main { get { return MainController.GetInstance(); } }

@@ -1,11 +1,10 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class MainControllerTests : GameTest {
 	// A fresh load of the data file, as the next run of the game would read it.
 	static MainController Reload() {
-		typeof(MainController).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Restart();
 		return Main;
 	}
 
@@ -81,7 +80,7 @@ public class MainControllerTests : GameTest {
 		Assert.False(prefs.UseKey());
 		Assert.Equal(0, prefs.gameDot);
 		// The next run reads the same purse, with no second gift.
-		typeof(PlayerPrefsController).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Restart();
 		Assert.Equal(0, PlayerPrefsController.Instance.gameGold);
 		Assert.Equal(0, PlayerPrefsController.Instance.gameDot);
 	}

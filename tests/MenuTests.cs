@@ -1,6 +1,5 @@
 // Issue 5: the pause menu, sound and music, the key store, App Store coins, the level list, sharing, analytics.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -115,7 +114,7 @@ public class MenuTests : GameTest {
 		Press("MusicButton");
 		Assert.Equal((int)AudioState.turnOff, PlayerPrefs.GetInt("soundEffectState"));
 		Assert.Equal((int)AudioState.turnOff, PlayerPrefs.GetInt("bgMusicState"));
-		typeof(PlayerPrefsController).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Restart();
 		Assert.Equal(AudioState.turnOff, PlayerPrefsController.Instance.soundEffectState);
 		Assert.Equal(AudioState.turnOff, PlayerPrefsController.Instance.bgMusicState);
 	}
