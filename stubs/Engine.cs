@@ -142,17 +142,18 @@ namespace UnityEngine {
 			}
 		}
 
-		static MethodInfo Method(Type type, string name) {
+		// The method of that name, the overload that takes a parameter first where a value is given.
+		static MethodInfo Method(Type type, string name, object value = null) {
 			for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
 				MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+					.Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length == (value == null ? 0 : 1) ? 0 : 1).FirstOrDefault();
 				if (m != null) return m;
 			}
 			return null;
 		}
 
 		internal static object Invoke(MonoBehaviour b, string name, object value) {
-			MethodInfo m = Method(b.GetType(), name);
+			MethodInfo m = Method(b.GetType(), name, value);
 			if (m == null) return null;
 			try { return m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value }); }
 			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }

@@ -32,7 +32,7 @@ namespace UnityEngine {
 	public static class Random {
 		public static System.Random source = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + (float)(source.Next(int.MaxValue) / (double)(int.MaxValue - 1)) * (max - min); }
 	}
 
 	public static class Screen {
