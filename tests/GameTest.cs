@@ -32,6 +32,10 @@ public abstract class GameTest {
 	}
 
 	protected static void Run(float seconds) { Engine.Run(seconds); }
+	protected static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(1f / 30); }
+
+	// The keys of the red, yellow and blue buttons.
+	protected static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
 
 	// Runs frames until the condition holds; fails after the given game time.
 	protected static void RunUntil(Func<bool> condition, float seconds = 30) {

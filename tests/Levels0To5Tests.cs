@@ -6,7 +6,6 @@ using UnityEngine;
 using Xunit;
 
 public class Levels0To5Tests : GameTest {
-	static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
 
 	static Levels0To5Tests() {
 		Scenes.layouts["02_ssmrzScene"] = Ssmrz;
@@ -90,8 +89,6 @@ public class Levels0To5Tests : GameTest {
 		GameObject go = GameObject.Find(name);
 		return go != null && go.renderer.enabled;
 	}
-
-	static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(1f / 30); }
 
 	// Loads a level's scene as the level list does; a first play shows the finger hint ("hint" + fingers) until a
 	// click, which starts the level (its ReadyGo caption).

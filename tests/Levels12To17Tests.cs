@@ -5,7 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class Levels12To17Tests : GameTest {
-	static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
 	int captions;
 
 	// Lays out the level's scene under its name and plays it, the player acting before every frame, until the game

@@ -7,7 +7,6 @@ using Xunit;
 using static Scenes;
 
 public class Levels18To23Tests : GameTest {
-	static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
 
 	// What levels 18 to 23 share: the level's camera with its main controller, the three-button row with its controller.
 	static GameObject Lay<TMain, TButtons>() where TMain : Component where TButtons : Component {

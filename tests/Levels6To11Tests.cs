@@ -8,7 +8,6 @@ using Xunit;
 using static Scenes;
 
 public class Levels6To11Tests : GameTest {
-	static readonly KeyCode[] keys = { KeyCode.Z, KeyCode.X, KeyCode.C };
 	static readonly tk2dSprite[] moles = new tk2dSprite[3];
 	static readonly GameObject[] pots = new GameObject[3];
 	static GameObject meanGear, colorGear;

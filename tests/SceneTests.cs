@@ -22,7 +22,6 @@ public class SceneTests : GameTest {
 		};
 	}
 
-	static void Step() { Engine.Frame(1f / 30); }
 	static string Scene { get { return Application.loadedLevelName; } }
 	static CaptionController Captions { get { return GameObject.Find("CaptionControllerObject").GetComponent<CaptionController>(); } }
 
@@ -31,10 +30,10 @@ public class SceneTests : GameTest {
 		Main.currentGameLevel = 4;
 		Load("GameNameScene");
 		Assert.Equal("5 Press the Colours", Shown("CurrentText") + " " + Shown("FirstText") + " " + Shown("SecondText") + " " + Shown("ThirdText"));
-		for (int i = 0; i < 3; i++) { Engine.Click(new Vector3(320, 480, 0)); Step(); }
+		for (int i = 0; i < 3; i++) { Engine.Click(new Vector3(320, 480, 0)); Frames(1); }
 		Assert.Equal(3, Time.timeScale);
 		GameObject.Find("NameAnimation").GetComponent<NameAnimation>().JumpToIntroduceScene(); // as its clip does
-		Step();
+		Frames(1);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal("GameIntroduceScene", Scene);
 	}
@@ -87,7 +86,7 @@ public class SceneTests : GameTest {
 		Main.currentGameLevel = 0;
 		Main.SetCurrentScore(27.6f);
 		Load("ShowSocreScene");
-		Step();
+		Frames(1);
 		Assert.Equal("40 27 PTS PTS PTS", string.Join(" ", new[] { "WorldScoreText", "BestScoreText", "UnitText0", "UnitText1", "UnitText2" }.Select(Shown)));
 		Assert.Equal("home_weixinShare", SpriteName("ShareButton/Sprite"));
 		Press("ShareButton");
@@ -99,7 +98,7 @@ public class SceneTests : GameTest {
 		Main.currentGameLevel = 1;
 		Main.SetCurrentScore(7.26f);
 		Load("ShowSocreScene");
-		Step();
+		Frames(1);
 		Assert.Equal("6.5 7.3 S", Shown("WorldScoreText") + " " + Shown("BestScoreText") + " " + Shown("UnitText1"));
 		Press("NextButton");
 		Assert.Equal("GameNameScene", Scene);
@@ -213,7 +212,7 @@ public class SceneTests : GameTest {
 		foreach (string scene in new[] { "GameNameScene", "GameIntroduceScene", "ShowSocreScene", "FailScene", "WarnScene" }) {
 			Load(scene);
 			Engine.KeyDown(KeyCode.Escape);
-			Step();
+			Frames(1);
 			Assert.Equal("TransitionalScene", Scene);
 		}
 	}
