@@ -1,4 +1,6 @@
 // The game's own analytics: reports finished and failed levels to Umeng's game agent, as UmengController does.
+using UnityEngine;
+
 public class AnalyUserData : UmengController {
 	
 	private static AnalyUserData instance;
@@ -13,10 +15,10 @@ public class AnalyUserData : UmengController {
 	}
 	
 	public void CountFinishLevel(int level){
-		Agent.CallStatic("finishLevel", level.ToString());
+		if(Application.platform == RuntimePlatform.Android) Agent.CallStatic("finishLevel", level.ToString());
 	}
 	
 	public void CountFailLevel(int level){
-		Agent.CallStatic("failLevel", level.ToString());
+		if(Application.platform == RuntimePlatform.Android) Agent.CallStatic("failLevel", level.ToString());
 	}
 }

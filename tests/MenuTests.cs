@@ -47,6 +47,7 @@ public class MenuTests : GameTest {
 
 	// The level list: a grid of 24 cells, each with its show case and grade sprites.
 	static void LevelList() {
+		Scenes.Camera();
 		GameObject root = Scenes.Obj("WindowRoot");
 		grid = Scenes.Obj("Grid", 0, 0, root).AddComponent<UIGrid>();
 		grid.gameObject.AddComponent<GirdController>();
@@ -54,13 +55,17 @@ public class MenuTests : GameTest {
 		grades = locks.gameObject.AddComponent<GameGradeShow>();
 		locks.WindowRoot = root;
 		locks.unLockSprite = Scenes.Obj("UnlockButton").AddComponent<UISprite>();
+		locks.unlockClip = new AudioClip();
 		for (int i = 0; i < 24; i++) {
 			GameObject cell = Scenes.Obj("Level" + i, i % 4 * 150, -i / 4 * 150, grid.gameObject);
 			locks.showCaseArray[i] = Scenes.Obj("ShowCase", 0, 0, cell).AddComponent<UISprite>();
 			locks.showCaseArray[i].spriteName = "showCase";
 			grades.gradeSprite[i] = Scenes.Obj("Grade", 0, 0, cell).AddComponent<UISprite>();
 		}
-		Engine.Prefab("UnlockPrefab", Scenes.Obj("UnlockPrefab"));
+		UnlockController dialog = Scenes.Obj("UnlockPrefab").AddComponent<UnlockController>();
+		dialog.yesButton = Scenes.Obj("YesButton", 0, 0, dialog.gameObject);
+		dialog.noButton = Scenes.Obj("NoButton", 0, 0, dialog.gameObject);
+		Engine.Prefab("UnlockPrefab", dialog.gameObject);
 		Engine.Prefab("NGUIDialog_Second", Scenes.Obj("NGUIDialog_Second"));
 	}
 
@@ -196,15 +201,34 @@ public class MenuTests : GameTest {
 		Assert.Equal("showCaseLock", locks.showCaseArray[2].spriteName);
 		Assert.Same(grid.transform, locks.unLockSprite.transform.parent);
 		Assert.Equal(GameObject.Find("Level2").transform.position, locks.unLockSprite.transform.position);
-		Engine.Press(locks.unLockSprite.gameObject);
-		Assert.NotNull(GameObject.Find("WindowRoot/UnlockPrefab(Clone)"));
-		Main.SetAssignLevelUnlock(locks.currentLockLevel); // as the unlock dialog does
-		locks.UnlockCase();
-		locks.ShowUnLockButton();
-		Assert.Equal("showCase", locks.showCaseArray[2].spriteName);
-		Assert.Equal(GameObject.Find("Level3").transform.position, locks.unLockSprite.transform.position);
 		Assert.Equal(768f / 640 * 768, grid.cellWidth);
 		Assert.Equal(1024f / 960 * 1024, grid.cellHeight);
+	}
+
+	static void PressInDialog(string button) {
+		Engine.Press(locks.unLockSprite.gameObject);
+		Frames(1);
+		Engine.Press(GameObject.Find("WindowRoot/UnlockPrefab(Clone)/" + button));
+	}
+
+	[Fact]
+	public void UnlockDialogSpendsAKeyOnTheFirstLockedLevel() {
+		Load("GameLevelScene");
+		Run(0.1f);
+		PressInDialog("NoButton");
+		Assert.Null(GameObject.Find("WindowRoot/UnlockPrefab(Clone)"));
+		Assert.Equal(1, PlayerPrefsController.Instance.gameDot);
+		PressInDialog("YesButton");
+		Assert.Null(GameObject.Find("WindowRoot/UnlockPrefab(Clone)"));
+		Assert.Equal(0, PlayerPrefsController.Instance.gameDot);
+		Assert.Equal("showCase", locks.showCaseArray[1].spriteName);
+		Assert.Equal(GameObject.Find("Level2").transform.position, locks.unLockSprite.transform.position);
+		Assert.Same(locks.unlockClip, AudioController.Instance.audio.played.Single());
+		PressInDialog("YesButton");
+		Assert.Equal("StoreScene", Application.loadedLevelName);
+		Restart();
+		Assert.Equal(new[] { true, true, false }, Main.gamedata.Take(3).Select(d => d.unlock));
+		Assert.Equal(0, PlayerPrefsController.Instance.gameDot);
 	}
 
 	[Fact]
@@ -220,13 +244,17 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void AnalyticsReachUmeng() {
+		Application.platform = RuntimePlatform.IPhonePlayer;
 		Scenes.Obj("UmengManager").AddComponent<UmengManager>();
 		Engine.Broadcast("OnApplicationPause");
 		Engine.Broadcast("OnApplicationPause");
 		Engine.Broadcast("OnApplicationQuit");
 		string resume = "onResume(umeng-app-key,App Store)";
 		Assert.Equal(new[] { resume, "onPause", resume, "onKillProcess" }, Umeng.Analytics.calls);
-		UmengController.InitUmeng("key");
+		AnalyUserData.Instance.CountFinishLevel(3);
+		Assert.Empty(AndroidJavaObject.calls);
+		Application.platform = RuntimePlatform.Android;
+		Scenes.Obj("UmengManager").AddComponent<UmengManager>();
 		UmengController.onPause();
 		AnalyUserData.Instance.CountFinishLevel(3);
 		AnalyUserData.Instance.CountFailLevel(4);

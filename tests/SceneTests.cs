@@ -68,6 +68,7 @@ public class SceneTests : GameTest {
 
 	[Fact]
 	public void ScoreCountGradesUnlocksPaysAndReports() {
+		Application.platform = RuntimePlatform.Android;
 		Assert.Equal("score_0 high ShowSocreScene", Count(0, 42)); // points, s
 		Assert.Equal(64, PlayerPrefsController.Instance.gameGold);
 		Assert.Equal("score_2 high ShowSocreScene", Count(2, 40)); // seconds, higher is better, b

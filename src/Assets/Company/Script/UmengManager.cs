@@ -7,6 +7,7 @@ public class UmengManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject.transform.gameObject);
 		
 		Umeng.Analytics.onResume(Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
+		if(Application.platform == RuntimePlatform.Android) UmengController.InitUmeng(Umeng.Analytics.AppKey);
 		
 	}
 	void OnApplicationPause(){
