@@ -12,7 +12,7 @@ public class AudioController : MonoBehaviour {
 	private void Awake(){
 		Debug.Log("awake+++++++");
 		cameraTemp = GameObject.FindGameObjectWithTag("MainCamera");
-		if(instance == null){
+		if(instance == null || instance == this){
 			instance = this;
 			DontDestroyOnLoad(this.gameObject);
 			

@@ -168,6 +168,7 @@ public class MainController{
 	
 	public void SetCurrentScore(float score){
 		currentScore = score;
+		isNewRecord = false;
 		string[] grades = {"s", "a", "b", "c", "d", "e"};
 		
 		GameData gameData = gamedata[currentGameLevel];

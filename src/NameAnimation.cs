@@ -49,6 +49,7 @@ public class NameAnimation : MonoBehaviour {
 		
 		if(Input.GetKeyDown(KeyCode.Escape)){
 			if(Application.platform == RuntimePlatform.Android){
+				Time.timeScale = 1f;
 				Application.LoadLevel("TransitionalScene");
 			}
 		}

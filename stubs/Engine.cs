@@ -23,6 +23,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> world = new List<GameObject>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
+		internal static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>(); // Destroy(o, t)
 		static bool laying;
 		static string levelToLoad;
 		internal static int frameCount;
@@ -36,7 +37,7 @@ namespace UnityEngine {
 
 		public static void Reset(string dataFolder) {
 			foreach (GameObject go in world.ToArray()) Destroy(go);
-			world.Clear(); prefabs.Clear(); routines.Clear(); PlayerPrefs.values.Clear();
+			world.Clear(); prefabs.Clear(); routines.Clear(); doomed.Clear(); PlayerPrefs.values.Clear();
 			sceneLoader = null; levelToLoad = null; frameCount = 0;
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
 			keysNext.Clear(); keys.Clear(); mouseNext = mouse = false; touchesNext.Clear(); touches.Clear();
@@ -94,6 +95,8 @@ namespace UnityEngine {
 				if (!b.started && Runs(b)) { b.started = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in live)
 				if (b.started && Runs(b)) Send(b, "Update");
+			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
+				if (Time.time >= d.Value) { doomed.Remove(d); Destroy(d.Key); }
 			foreach (Coroutine c in routines.ToArray())
 				if (!(c.waitFor is WaitForEndOfFrame) && Due(c)) Step(c);
 			foreach (Coroutine c in routines.ToArray())

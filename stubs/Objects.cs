@@ -24,6 +24,7 @@ namespace UnityEngine {
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static void Destroy(Object o) { Engine.Destroy(o); }
+		public static void Destroy(Object o, float t) { Engine.doomed.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject go = o as GameObject ?? ((Component)o).gameObject;
 			go.transform.root.gameObject.kept = true;

@@ -163,6 +163,12 @@ public class Levels6To11Tests : GameTest {
 		AssertScored(8, left / 12 - 0.001f, left / 12 + 0.001f);
 		Assert.InRange(left / 12, 0.01f, 0.2f);
 		AssertWarned(8, () => { });
+		Load(Main.GetSceneName(8)); // a timer counts game time at any frame rate
+		Run(2.5f);
+		Func<float> count = () => int.Parse(Shown("TimeSprite0/Second")) + int.Parse(Shown("TimeSprite0/Millisecond")) / 100f;
+		float before = count();
+		for (int i = 0; i < 120; i++) Engine.Frame(1f / 120);
+		Assert.Equal(before - 1, count(), 1);
 	}
 
 	static readonly string[] words = { "blue", "yellow", "red" }, colours = { "red", "yellow", "blue" };

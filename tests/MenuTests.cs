@@ -246,11 +246,12 @@ public class MenuTests : GameTest {
 	public void AnalyticsReachUmeng() {
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		Scenes.Obj("UmengManager").AddComponent<UmengManager>();
-		Engine.Broadcast("OnApplicationPause");
-		Engine.Broadcast("OnApplicationPause");
+		Engine.Broadcast("OnApplicationPause", false); // a resume first, as the player sends at start
+		Engine.Broadcast("OnApplicationPause", true);
+		Engine.Broadcast("OnApplicationPause", false);
 		Engine.Broadcast("OnApplicationQuit");
 		string resume = "onResume(umeng-app-key,App Store)";
-		Assert.Equal(new[] { resume, "onPause", resume, "onKillProcess" }, Umeng.Analytics.calls);
+		Assert.Equal(new[] { resume, resume, "onPause", resume, "onKillProcess" }, Umeng.Analytics.calls);
 		AnalyUserData.Instance.CountFinishLevel(3);
 		Assert.Empty(AndroidJavaObject.calls);
 		Application.platform = RuntimePlatform.Android;

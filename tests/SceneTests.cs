@@ -212,9 +212,11 @@ public class SceneTests : GameTest {
 		Application.platform = RuntimePlatform.Android;
 		foreach (string scene in new[] { "GameNameScene", "GameIntroduceScene", "ShowSocreScene", "FailScene", "WarnScene" }) {
 			Load(scene);
+			Engine.Click(new Vector3(320, 480, 0)); // a tap, which speeds up the level's name, and back at once
 			Engine.KeyDown(KeyCode.Escape);
 			Frames(1);
 			Assert.Equal("TransitionalScene", Scene);
+			Assert.Equal(1, Time.timeScale);
 		}
 	}
 }

@@ -251,7 +251,7 @@ public class EKTSMainController : MonoBehaviour {
 
         bool isFast = false;
         float waitTime = 1f;
-        if (totalTime < 0) {
+        if (totalTime <= 0) {
             isFast = true;
             waitTime = 0.3f;
         }

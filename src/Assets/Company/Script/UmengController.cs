@@ -17,9 +17,10 @@ public class UmengController
 	
 	//This code emplemented showing Umeng feedback for Android
 	public static void UmengFeedBack(){
-		AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity=playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-		currentActivity.Call("ShowFeedback");
+		using (AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject currentActivity=playerClass.GetStatic<AndroidJavaObject>("currentActivity")){
+			currentActivity.Call("ShowFeedback");
+		}
 	}
 	
     protected static AndroidJavaClass Agent

@@ -10,7 +10,8 @@ public class UmengManager : MonoBehaviour {
 		if(Application.platform == RuntimePlatform.Android) UmengController.InitUmeng(Umeng.Analytics.AppKey);
 		
 	}
-	void OnApplicationPause(){
+	void OnApplicationPause(bool pauseStatus){
+		isPause = pauseStatus;
 		if(isPause){
 			Umeng.Analytics.onPause();
 			
@@ -18,7 +19,6 @@ public class UmengManager : MonoBehaviour {
 		else{
 			Umeng.Analytics.onResume(Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
 		}
-		isPause = !isPause;
 	}
 	void OnApplicationQuit(){
 		Umeng.Analytics.onKillProcess();

@@ -105,7 +105,7 @@ public class XBCHJMainController : MonoBehaviour
 	private void InitGame() {
 		Debug.Log ("InitGame+++++++");
 		if (totalTime > 1) {
-			int index = UnityEngine.Random.Range(0, stairNumberArray.Count - 1);
+			int index = UnityEngine.Random.Range(0, stairNumberArray.Count);
 			stairNumber = (int)stairNumberArray[index];
 			stairNumberArray.RemoveAt(index);
 		}

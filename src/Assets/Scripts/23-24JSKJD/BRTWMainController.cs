@@ -163,8 +163,8 @@ public class BRTWMainController : MonoBehaviour {
         scoreText.transform.position = new Vector3(directionObjectArray[temp_clickTime].transform.position.x, scoreText.transform.position.y, scoreText.transform.position.z); ;
         scoreText.renderer.enabled = true;
         directionObjectArray[temp_clickTime].transform.localScale = new Vector3(2, 2, 1);
+        Destroy(directionObjectArray[temp_clickTime], 0.1f);
         yield return new WaitForSeconds(0.1f);
-        Destroy(directionObjectArray[temp_clickTime]);
 
         yield return new WaitForSeconds(1.0f);
         scoreText.renderer.enabled = false;

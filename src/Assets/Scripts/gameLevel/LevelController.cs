@@ -137,9 +137,9 @@ public class LevelController : MonoBehaviour
 		ht.Add("lookType", "none");
 		ht.Add("oncomplete", "ZoomOut");
 		ht.Add("oncompletetarget", this.gameObject);
-		Vector3 targetV3 = new Vector3(this.gameObject.transform.rotation.x,
-		                               this.gameObject.transform.rotation.y,
-		                               this.gameObject.transform.rotation.z + 1080);
+		Vector3 targetV3 = new Vector3(this.gameObject.transform.eulerAngles.x,
+		                               this.gameObject.transform.eulerAngles.y,
+		                               this.gameObject.transform.eulerAngles.z + 1080);
 		ht.Add( "rotation", targetV3);
 		
 		iTween.RotateTo(this.gameObject, ht);

@@ -9,6 +9,7 @@ public class WAKYTimeController : MonoBehaviour
 		
 		private int				second;
 		private int				milliSecond;
+		private float			milliSecondPart;
 		private Vector3			originalPostion;
 		private bool			isStart;
 		
@@ -71,10 +72,12 @@ public class WAKYTimeController : MonoBehaviour
 		private void Update ()
 		{
 				if (isStart) {
-						milliSecond = milliSecond - (int)(Time.deltaTime * 100);
+						milliSecondPart += Time.deltaTime * 100;
+						milliSecond = milliSecond - (int)milliSecondPart;
+						milliSecondPart -= (int)milliSecondPart;
 						if (milliSecond < 0) {
 								second--;
-								milliSecond = 99;
+								milliSecond += 100;
 								if (second < 0) {
 										second = 0;
 										milliSecond = 0;
