@@ -10,7 +10,7 @@ public class BackgroundMusicController : MonoBehaviour {
 	
 	private void Awake(){
 		Debug.Log("awake+++++++");
-		if(instance == null){
+		if(instance == null || instance == this){
 			instance = this;
 			DontDestroyOnLoad(this.gameObject);
 		}else if(instance != this){

@@ -149,6 +149,12 @@ public class MenuTests : GameTest {
 		PlayerPrefsController.Instance.ChangeBgMusicState();
 		music.ChangePosition();
 		Assert.Equal(0, music.audio.volume);
+		Object.Destroy(music.gameObject); // music off, the level's name asks for the music before the music's own Awake
+		Scenes.layouts["AudioScene"] = Scenes.layouts["GameNameScene"] + Audio;
+		Load("AudioScene");
+		music = laidMusic;
+		Load("AudioScene");
+		Assert.True(music != null && laidMusic == null);
 	}
 
 	[Fact]

@@ -83,7 +83,7 @@ public class BJYSMainController : MonoBehaviour
 		totalTime--;
 		Debug.Log(totalTime);
 		if (totalTime > 0) {
-			int randomIndex = UnityEngine.Random.Range(0, moleNumberArray.Count - 1);
+			int randomIndex = UnityEngine.Random.Range(0, moleNumberArray.Count);
 			moleNumber = (int)moleNumberArray[randomIndex];
 			moleNumberArray.RemoveAt(randomIndex);
 		} else if (totalTime == 0) {

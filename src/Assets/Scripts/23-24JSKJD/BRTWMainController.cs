@@ -189,7 +189,7 @@ public class BRTWMainController : MonoBehaviour {
         bool isFast = false;
         float waitTime = 1.0f;
 
-        if (totalTime < 0 ) {
+        if (totalTime <= 1 ) {
             isFast = true;
             waitTime = 0.3f;
         }
