@@ -59,8 +59,8 @@ public class XBCHJMainController : MonoBehaviour
 		timeController = GameObject.Find("TimeSprite").GetComponent<TimeController>();
 		
 		
-		GameObject husk = Resources.Load ("PauseAndResume") as GameObject;
-		husk = Instantiate(husk, husk.transform.position, Quaternion.identity) as GameObject;
+		GameObject pauseAndResume = Resources.Load ("PauseAndResume") as GameObject;
+		pauseAndResume = Instantiate(pauseAndResume, pauseAndResume.transform.position, Quaternion.identity) as GameObject;
 		
 	}
 	
@@ -421,7 +421,7 @@ public class XBCHJMainController : MonoBehaviour
 	}
 	
 	private void BagFly(GameObject objectTemp) {
-		GameObject husk = Instantiate(bagPrefab, objectTemp.transform.position, Quaternion.identity) as GameObject;
+		GameObject bag = Instantiate(bagPrefab, objectTemp.transform.position, Quaternion.identity) as GameObject;
 		
 		Hashtable args = new Hashtable();
 		args.Add("easeType", iTween.EaseType.easeInOutBack);
@@ -430,13 +430,13 @@ public class XBCHJMainController : MonoBehaviour
 		args.Add("delay", 0f);
 		args.Add("lookType", "none");
 		args.Add ("oncomplete", "GameOver");
-		args.Add("oncompleteparams", husk);
+		args.Add("oncompleteparams", bag);
 		args.Add ("oncompletetarget", gameObject);
 		
-		Vector3 temp = new Vector3(husk.transform.position.x, husk.transform.position.y + 320, bagPrefab.transform.position.z);
+		Vector3 temp = new Vector3(bag.transform.position.x, bag.transform.position.y + 320, bagPrefab.transform.position.z);
 		args.Add("position", temp);
 		
-		iTween.MoveTo(husk, args);
+		iTween.MoveTo(bag, args);
 		
 		
 		Hashtable args2 = new Hashtable();
@@ -445,9 +445,9 @@ public class XBCHJMainController : MonoBehaviour
 		args2.Add("NamedValueColor", "_SpecColor"); // Default Value
 		args2.Add("delay", 0f);
 		args2.Add("lookType", "none");
-		args2.Add("rotation", new Vector3(husk.transform.rotation.x, husk.transform.rotation.y, 540));
+		args2.Add("rotation", new Vector3(bag.transform.rotation.x, bag.transform.rotation.y, 540));
 		
-		iTween.RotateTo(husk, args2);
+		iTween.RotateTo(bag, args2);
 	}
 	
 	private void GameOver(GameObject objectTemp) {
