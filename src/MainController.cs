@@ -119,7 +119,7 @@ public class MainController{
 		xmlDoc.XmlResolver = null;
 		if(!System.IO.File.Exists(filepath)){
 			TextAsset textAsset = (TextAsset)Resources.Load("gamedata");
-			xmlDoc.LoadXml(textAsset.text.ToString().Trim());
+			xmlDoc.LoadXml(textAsset.text.Trim());
 			
 			xmlDoc.Save(filepath);
 		}else{

@@ -1,4 +1,4 @@
-// Issue 5: the pause menu, sound and music, the key store, App Store coins, the level list, sharing, analytics.
+// The pause menu, sound and music, the key store, App Store coins, the level list, sharing, analytics.
 using System.Linq;
 using UnityEngine;
 using Xunit;

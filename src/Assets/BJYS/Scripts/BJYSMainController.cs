@@ -230,7 +230,7 @@ public class BJYSMainController : MonoBehaviour
 		if (gameState == GameState.stop)
 			return;
 		
-		GameObject tempObject = (GameObject)moleArray[index];
+		GameObject tempObject = moleArray[index];
 		
 		if (tempObject.name == goodMoleName) {
 			tempObject.GetComponent<tk2dSpriteAnimator>().Play("clickMole");

@@ -52,8 +52,7 @@ public class TimeController : MonoBehaviour {
 				millisecond=0;
 				secondTextMesh.text=second.ToString("d2");
 				if(second>99){
-					int sset = second % 100;
-					secondTextMesh.text=sset.ToString("d2");
+					secondTextMesh.text=(second % 100).ToString("d2");
 				}
 				secondTextMesh.Commit ();
 			}

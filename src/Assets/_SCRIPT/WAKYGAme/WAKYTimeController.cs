@@ -60,9 +60,7 @@ public class WAKYTimeController : MonoBehaviour
 		{	
 				this.StartCoroutine (ShowStop ());
 				isStart = false;
-				float time = 0;
-				time = second + milliSecond * 0.01f;
-				return time;
+				return second + milliSecond * 0.01f;
 		}
 		public void StopTime ()
 		{
